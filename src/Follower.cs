@@ -28,7 +28,8 @@ public class Follower : MonoBehaviour
 		
 		// Turn towards target
 		CharacterMotor motor = GetComponent(typeof(CharacterMotor)) as CharacterMotor;
-		motor.desiredMovementDirection = desiredVelocity;
+		// The motor turns the movement by the character's rotation, so it goes in the character's own frame.
+		motor.desiredMovementDirection = Quaternion.Inverse(transform.rotation) * desiredVelocity;
 		motor.desiredFacingDirection = direction;
 	}
 }

@@ -90,7 +90,7 @@ public class Run : Action {
 		// stays RUNNING.
 		if (isRunning && controller != null && !controller.IsAtPosition(goTo)) {
 			return;
-		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == PlatformCharacterController.MovingState.None) {
+		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == State.Idle) {
 			status = NodeStatus.SUCCESS;
 			isRunning = false;
 			// Records the movement kind on the blackboard, where the planned scenes start it at
@@ -143,7 +143,7 @@ public class Teleport : Action {
 
 		if (isTeleporting && controller != null && !controller.IsAtPosition(goTo)) {
 			return;
-		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == PlatformCharacterController.MovingState.None) {
+		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == State.Idle) {
 			status = NodeStatus.SUCCESS;
 			isTeleporting = false;
 			BlackBoard.WriteValueOnBlackBoard(parentTree.BlackBoardName,"LastMovementWas","Teleport");
@@ -197,7 +197,7 @@ public class Walk : Action {
 
 		if (isWalking && controller != null && !controller.IsAtPosition(goTo)) {
 			return;
-		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == PlatformCharacterController.MovingState.None) {
+		} else if (controller != null && controller.IsAtPosition(goTo) && controller.State == State.Idle) {
 			status = NodeStatus.SUCCESS;
 			isWalking = false;
 			BlackBoard.WriteValueOnBlackBoard(parentTree.BlackBoardName,"LastMovementWas","Walk");

@@ -71,7 +71,7 @@ public class PlannedBehaviorTreeAI03 : MonoBehaviour {
 
       }
 
-      if(tree.Status == NodeStatus.SUCCESS || tree.Status == NodeStatus.FAILURE) {
+      if(tree.Status == NodeStatus.SUCCESS || tree.Status == NodeStatus.FAILED) {
         // counter starts at 1, so the report fires on the second finished run; earlier runs just
         // bump the counter and restart.
         if(counter == 2) {

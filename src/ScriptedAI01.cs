@@ -24,7 +24,7 @@ public class ScriptedAI01 : MonoBehaviour {
   void Update() {
     // Counter rises each time the character is idle at WPStart, including the first frame, so the
     // report comes on the eleventh arrival.
-    if(controller.IsAtPosition(waypoints.First(wp =>wp.name == "WPStart").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    if(controller.IsAtPosition(waypoints.First(wp =>wp.name == "WPStart").transform.position) && controller.State == State.Idle) {
       if(counter == 10) {
         TimeSpan total = DateTime.Now - start;
         int frames = Time.frameCount;
@@ -39,18 +39,18 @@ public class ScriptedAI01 : MonoBehaviour {
       // lifted.
       controller.Run(waypoints.First(wp => wp.name == "WPBar"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPPatron"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPR3O"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == State.Idle) {
       // The door is opened before running through, in the same frame.
       controller.OpenDoor();
       controller.Run(waypoints.First(wp => wp.name == "WPR3"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPStart"));
     }
   }

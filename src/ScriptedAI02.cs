@@ -23,7 +23,7 @@ public class ScriptedAI02 : MonoBehaviour {
   // Update is called once per frame
   void Update() {
     // Reports after ten counted laps, counting the first idle frame at WPStart.
-    if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == State.Idle) {
       if(counter == 10) {
         TimeSpan total = DateTime.Now - start;
         int frames = Time.frameCount;
@@ -36,20 +36,20 @@ public class ScriptedAI02 : MonoBehaviour {
       }
       controller.Run(waypoints.First(wp => wp.name == "WPBar"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPPatron"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPR3O"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == State.Idle) {
       controller.OpenDoor();
       controller.Run(waypoints.First(wp => wp.name == "WPR3"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPR1O"));
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position) && controller.State == State.Idle) {
       // A closed door here means going in: open it, unlocking first if the plain open left it
       // shut.
       if(!controller.GetClosestDoor().open) {
@@ -67,7 +67,7 @@ public class ScriptedAI02 : MonoBehaviour {
         controller.Run(waypoints.First(wp => wp.name == "WPStart"));
       }
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position) && controller.State == State.Idle) {
       // Open means arriving from outside, so close it and go in; shut means leaving, so open it
       // and go back out.
       if(controller.GetClosestDoor().open) {
@@ -79,7 +79,7 @@ public class ScriptedAI02 : MonoBehaviour {
         controller.Run(waypoints.First(wp => wp.name == "WPR1O"));
       }
     }
-    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position) && controller.State == PlatformCharacterController.States.IDLE) {
+    else if(controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position) && controller.State == State.Idle) {
       controller.Run(waypoints.First(wp => wp.name == "WPR1I"));
     }
   }

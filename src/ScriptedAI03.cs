@@ -32,7 +32,7 @@ public class ScriptedAI03 : MonoBehaviour {
 	void Update() {
         // Every branch needs the character to be idle at a waypoint. Each branch gives one
         // command, then nothing happens until the next idle arrival.
-        if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == CharacterState.Idle) {
+        if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == State.Idle) {
             // counter starts at 0, so the log fires on the 11th idle arrival at WPStart. counter
             // then stays at 10, so every later arrival logs and pauses again.
             if (counter == 10) {
@@ -54,17 +54,17 @@ public class ScriptedAI03 : MonoBehaviour {
             // This still runs after Debug.Break, so the loop carries on if play is resumed.
             controller.Run(waypoints.First(wp => wp.name == "WPBar"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPPatron"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPR3O"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == State.Idle) {
             controller.OpenDoor();
             controller.Run(waypoints.First(wp => wp.name == "WPR3"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3").transform.position) && controller.State == State.Idle) {
             // The upper bound is exclusive, so choice is 0 or 1 with even odds.
             int choice = rand.Next(0, 2);
             Debug.Log(choice);
@@ -75,7 +75,7 @@ public class ScriptedAI03 : MonoBehaviour {
                 controller.Run(waypoints.First(wp => wp.name == "WPR2O"));
             }
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position) && controller.State == State.Idle) {
             // A closed door here means the character is going in. An open door means it is coming
             // back out, so it closes the door and heads home.
             if (!controller.GetClosestDoor().open) {
@@ -98,7 +98,7 @@ public class ScriptedAI03 : MonoBehaviour {
                 controller.Run(waypoints.First(wp => wp.name == "WPStart"));
             }
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position) && controller.State == State.Idle) {
             // An open door means the character just came in, so it closes the door behind it. A
             // closed door means it is leaving, so it opens the door and goes out.
             if (controller.GetClosestDoor().open) {
@@ -110,10 +110,10 @@ public class ScriptedAI03 : MonoBehaviour {
                 controller.Run(waypoints.First(wp => wp.name == "WPR1O"));
             }
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPR1I"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2O").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2O").transform.position) && controller.State == State.Idle) {
             // Same door rules as room 1, using room 2's waypoints.
             if (!controller.GetClosestDoor().open) {
                 if (!controller.GetClosestDoor().locked) {
@@ -133,7 +133,7 @@ public class ScriptedAI03 : MonoBehaviour {
                 controller.Run(waypoints.First(wp => wp.name == "WPStart"));
             }
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2I").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2I").transform.position) && controller.State == State.Idle) {
             if (controller.GetClosestDoor().open) {
                 controller.CloseDoor();
                 controller.Run(waypoints.First(wp => wp.name == "WPR2"));
@@ -143,7 +143,7 @@ public class ScriptedAI03 : MonoBehaviour {
                 controller.Run(waypoints.First(wp => wp.name == "WPR2O"));
             }
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR2").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPR2I"));
         }
     }

@@ -34,7 +34,7 @@ public class StaticBehaviorTreeAI02 : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (ready) {
-            if (tree.Status == NodeStatus.Success || tree.Status == NodeStatus.Failure) {
+            if (tree.Status == NodeStatus.SUCCESS || tree.Status == NodeStatus.FAILED) {
                 if (counter == 60) {
                     var elapsed = DateTime.Now - start;
                     var frames = Time.frameCount;

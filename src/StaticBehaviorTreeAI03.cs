@@ -35,7 +35,7 @@ public class StaticBehaviorTreeAI03 : MonoBehaviour {
     // Update is called once per frame
     void Update () {
         if (ready) {
-            if (tree.Status == NodeStatus.Success || tree.Status == NodeStatus.Failure) {
+            if (tree.Status == NodeStatus.SUCCESS || tree.Status == NodeStatus.FAILED) {
                 // counter starts at 1, so timing is logged after the first completed run. Every
                 // later completion logs again.
                 if (counter == 1) {

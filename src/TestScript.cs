@@ -19,16 +19,16 @@ public class TestScript : MonoBehaviour {
 	void Update () {
         // A command is given only when the character is idle at a waypoint. First throws
         // InvalidOperationException if no waypoint has that name.
-        if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == CharacterState.Idle) {
+        if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPBar"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPPatron"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPR3O"));
         }
-        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == CharacterState.Idle) {
+        else if (controller.IsAtPosition(waypoints.First(wp => wp.name == "WPR3O").transform.position) && controller.State == State.Idle) {
             controller.Run(waypoints.First(wp => wp.name == "WPStart"));
         }
     }
