@@ -44,12 +44,7 @@ namespace UnityEngine {
 
 		private static void Call(MonoBehaviour script, string message) {
 			MethodInfo method = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
-			try {
-				method?.Invoke(script, null);
-			}
-			catch (TargetInvocationException e) {
-				System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw();
-			}
+			method?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, null, null);
 		}
 	}
 

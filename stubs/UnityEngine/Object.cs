@@ -43,9 +43,8 @@ namespace UnityEngine {
 		public Transform parent {
 			get { return parentTransform; }
 			set {
-				parentTransform?.children.Remove(this);
 				parentTransform = value;
-				value?.children.Add(this);
+				value.children.Add(this);
 			}
 		}
 	}
