@@ -31,7 +31,6 @@ public static class Host {
 	/// </summary>
 	public static void Level() {
 		Engine.Clear();
-		Waypoint.waypoints.Clear();
 		highest.Clear();
 		GameObject camera = new GameObject("Main Camera");
 		camera.transform.position = new Vector3(8, 10, -8);

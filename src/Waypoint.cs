@@ -5,7 +5,7 @@ using UnityEngine;
 public class Waypoint : MonoBehaviour {
     /// <summary>
     /// Shared by every instance. Each waypoint adds itself in Start, so the list is empty until
-    /// Start has run.
+    /// Start has run, and takes itself out when it is destroyed.
     /// </summary>
     public static List<Waypoint> waypoints = new List<Waypoint>();
     public List<Waypoint> connections = new List<Waypoint>();
@@ -19,6 +19,10 @@ public class Waypoint : MonoBehaviour {
     void Start () {
         Waypoint.waypoints.Add(this);
 	}
+
+    void OnDestroy() {
+        Waypoint.waypoints.Remove(this);
+    }
 
     /// <summary>
     /// Clears the per-search fields so the next search starts fresh.

@@ -47,7 +47,6 @@ public class ScriptedTests {
 	[Fact]
 	public void AStarTakesTheCheaperRoute() {
 		Engine.Clear();
-		Waypoint.waypoints.Clear();
 		Waypoint a = Point(0, 0), far = Point(5, 5), near = Point(5, -1), end = Point(10, 0);
 		a.connections.AddRange(new[] { far, near });
 		far.connections.Add(end);
@@ -56,6 +55,15 @@ public class ScriptedTests {
 		AStar aStar = new AStar();
 		aStar.FindPath(a, end);
 		Assert.Equal(new[] { end, near, a }, aStar.path);
+	}
+
+	[Fact]
+	public void ReloadedLevelSearchesOnlyItsOwnWaypoints() {
+		Host.Level();
+		Engine.Frame();
+		Host.Level();
+		Engine.Frame();
+		Assert.Equal(Host.waypointList.GetComponentsInChildren<Waypoint>(), Waypoint.waypoints);
 	}
 
 	private static Waypoint Point(float x, float z) {

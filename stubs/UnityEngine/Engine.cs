@@ -12,8 +12,14 @@ namespace UnityEngine {
 		/// <summary>Set by Debug.Break: the loop stops after the frame that asked.</summary>
 		public static bool paused { get; internal set; }
 
-		/// <summary>Empties the scene and sets the clock, the input and the screen back.</summary>
+		/// <summary>
+		/// Empties the scene, calling OnDestroy on each started script as an unload does, and sets the
+		/// clock, the input and the screen back.
+		/// </summary>
 		public static void Clear() {
+			foreach (MonoBehaviour script in objects.SelectMany(o => o.components).OfType<MonoBehaviour>().Where(s => s.started)) {
+				Call(script, "OnDestroy");
+			}
 			objects.Clear();
 			paused = false;
 			Time.frameCount = 0;
