@@ -170,50 +170,42 @@ public class PlatformCharacterController : MonoBehaviour {
     public bool IsAtWPBar()
     {
         // First throws if no child waypoint has this name.
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPBar").transform.position);
     }
     //WPStart
     public bool IsAtWPStart()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPStart").transform.position);
     }
     //WPR4O
     public bool IsAtWPR4O()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPR4O").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPR4O").transform.position);
     }
     //WPPatron
     public bool IsAtWPPatron()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPPatron").transform.position);
     }
     //WPR1O
     public bool IsAtWPR1O()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPR1O").transform.position);
     }
     //WPR1
     public bool IsAtWPR1()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPR1").transform.position);
     }
     //WPR1I
     public bool IsAtWPR1I()
     {
-        bool tmp = IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position);
-        return tmp;
+        return IsAtPosition(waypoints.First(wp => wp.name == "WPR1I").transform.position);
     }
 
 	public bool IsAtDoor()
 	{
-		bool door = IsAtWPR1O() || IsAtWPR1I();
-		return door;
+		return IsAtWPR1O() || IsAtWPR1I();
 	}
     public bool IsAtPosition(Waypoint wp)
     {
@@ -312,14 +304,11 @@ public class PlatformCharacterController : MonoBehaviour {
 	
 	public bool IsDoorOpen()
 	{
-		doorcontrollerontrigger tmp = GetClosestDoor();
-		return tmp.open;
+		return GetClosestDoor().open;
 	}
 	public bool IsDoorUnlocked()
 	{
-		doorcontrollerontrigger door = GetClosestDoor();
-		bool isunlocked = !door.locked;
-		return isunlocked;
+		return !GetClosestDoor().locked;
 	}
 	
 	public void OpenDoor()
