@@ -342,17 +342,17 @@ public class PlatformCharacterController : MonoBehaviour {
 		float distance = Mathf.Infinity;
 		// Every call scans all doors in the scene and returns null when there are none.
 		doorcontrollerontrigger[] doors = FindSceneObjectsOfType(typeof(doorcontrollerontrigger)) as doorcontrollerontrigger[];
-		doorcontrollerontrigger tmp = null;
+		doorcontrollerontrigger closest = null;
 		foreach(doorcontrollerontrigger door in doors)
 		{
 			Vector3 diff = door.transform.position - CharacterPosition();
 			if(diff.magnitude < distance)
 			{
-				tmp = door;
+				closest = door;
 				distance = diff.magnitude;
 			}
 		}
-		return tmp;
+		return closest;
 	}
 	public void SmashDoor()
 	{
