@@ -60,7 +60,7 @@ public class PlatformCharacterController : MonoBehaviour {
 			{
 				// The motor stops, and lastState records how this trip was made.
 				goingTo = null;
-				motor.desiredMovementDirection = new Vector3(0.0f, 0.0f, 0.0f);
+				motor.desiredMovementDirection = Vector3.zero;
 				lastState = state;
 				state = State.Idle;
 			}
@@ -93,7 +93,7 @@ public class PlatformCharacterController : MonoBehaviour {
 		plan = true;
 		// This is a local forward vector that the motor turns by the character's rotation, so
 		// UpdateFacing does the steering.
-		motor.desiredMovementDirection = new Vector3(0.0f, 0.0f, 1.0f);
+		motor.desiredMovementDirection = Vector3.forward;
 	}
 	public void Walk(Waypoint wp)
 	{
@@ -108,7 +108,7 @@ public class PlatformCharacterController : MonoBehaviour {
 		goingTo = wp;
 		plan = true;
 		// Same as Run scaled by walkMultiplier, which is half speed with the default of 0.5.
-		motor.desiredMovementDirection = new Vector3(0.0f, 0.0f, 1.0f) * walkMultiplier;
+		motor.desiredMovementDirection = Vector3.forward * walkMultiplier;
 	}
 	
 	public void Teleport(Waypoint wp)
