@@ -41,13 +41,6 @@ namespace UnityEngine {
 			}
 		}
 
-		/// <summary>Runs frames until Debug.Break or until frameCount reaches the limit.</summary>
-		public static void Run(int frames) {
-			while (!paused && Time.frameCount < frames) {
-				Frame();
-			}
-		}
-
 		private static void Call(MonoBehaviour script, string message) {
 			MethodInfo method = script.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
 			method?.Invoke(script, BindingFlags.DoNotWrapExceptions, null, null, null);
